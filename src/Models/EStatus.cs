@@ -1,0 +1,10 @@
+namespace Manager.Core.Models
+{
+    public enum EStatus
+    {
+        NotInstalled,
+        Installed,
+        UpdateAvailable,
+        Downloading
+    }
+}
