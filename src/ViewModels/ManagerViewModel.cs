@@ -373,6 +373,12 @@ namespace Manager.Core.ViewModels
                             }
                         }
                     }
+
+                    foreach (var newSoft in tmpListApp)
+                    {
+                        Softwares.Add(newSoft);
+                        newSoft.ResolveIsInstalled();
+                    }
                 }));
             }).ContinueWith(task =>
             {
