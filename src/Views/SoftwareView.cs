@@ -42,7 +42,8 @@ namespace Manager.Core.Views
                 _toggleButton = _tool.GetChildOfType<ToggleButton>();
                 if (_toggleButton != null)
                 {
-                    _toggleButton.TouchDown += OnToggleButtonOnTouchDown;
+                    if (!_bound)
+                        _toggleButton.TouchDown += OnToggleButtonOnTouchDown;
                     _toggleButton.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, args) =>
                     {
                         ManagerViewModel.Instance.CloseToolsExcept(ViewModel);
