@@ -317,12 +317,12 @@ namespace Manager.Core.ViewModels
 
         public void Refresh()
         {
+            if (!_isInitialized || _isRefreshing) return;
+
+            _isRefreshing = true;
+
             Task.Run(async () =>
             {
-                if (!_isInitialized || _isRefreshing) return;
-                
-                _isRefreshing = true;
-
                 Connected = Common.CheckInternetConnection(10);
                 if (!Connected)
                 {
