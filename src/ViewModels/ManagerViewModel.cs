@@ -374,7 +374,7 @@ namespace Manager.Core.ViewModels
                         }
                     }
 
-                    foreach (var newSoft in tmpListApp)
+                    foreach (var newSoft in tmpListApp.Where(n => Softwares.All(s => s.Name != n.Name)))
                     {
                         Softwares.Add(newSoft);
                         newSoft.ResolveIsInstalled();
