@@ -519,7 +519,8 @@ namespace Manager.Core.ViewModels
             {
                 foreach (var dir in Directory.GetDirectories(CacheManager.CurrentCache))
                 {
-                    if (dir == PackageId) continue;
+                    if (Path.GetFileName(dir) == PackageId) continue;
+                    if (!File.Exists(dir + "/descr.txt")) continue;
                     var soft = new SoftwareDataModel { Name = Path.GetFileName(dir), Icon = dir + "/logo.ico" };
                     string descr;
                     string url;
