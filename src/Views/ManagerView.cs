@@ -37,9 +37,9 @@ namespace Manager.Core.Views
             
             string executableName;
 
-            if (AutoUpdaterUtils.IsInstalledWithSquirrel("Manager", out executableName))
+            if (AutoUpdaterUtils.IsInstalledWithSquirrel(ManagerViewModel.PackageId, out executableName))
             {
-                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => AutoUpdaterUtils.AutoUpdate("Manager", ManagerViewModel.DefaultDirectory, ManagerViewModel.UpdateUrl)));
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => AutoUpdaterUtils.AutoUpdate(ManagerViewModel.PackageId, ManagerViewModel.DefaultDirectory, ManagerViewModel.UpdateUrl)));
             }
         }
 
