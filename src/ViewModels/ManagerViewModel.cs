@@ -522,20 +522,16 @@ namespace Manager.Core.ViewModels
                     if (Path.GetFileName(dir) == PackageId) continue;
                     if (!File.Exists(dir + "/descr.txt")) continue;
                     var soft = new SoftwareDataModel { Name = Path.GetFileName(dir), Icon = dir + "/logo.ico" };
-                    string descr;
-                    string url;
                     using (
                         var fs = new FileStream(dir + "/descr.txt", FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         using (var sr = new StreamReader(fs))
                         {
-                            url = sr.ReadLine();
-                            descr = sr.ReadToEnd();
+                            soft.Url = sr.ReadLine();
+                            soft.Description = sr.ReadToEnd();
                         }
                     }
 
-                    soft.Url = url;
-                    soft.Description = descr;
                     result.Add(soft);
                 }
             }
