@@ -254,10 +254,10 @@ namespace Manager.Core.ViewModels
             });
         }
 
-        private void OnLanguageChanged(ELanguage? obj)
+        private void OnLanguageChanged(ELanguage? language)
         {
-            if (obj == null) return;
-            CurrentLanguage = obj.Value;
+            if (language == null) return;
+            CurrentLanguage = language.Value;
         }
 
         private void OnInstallAll()
