@@ -347,7 +347,7 @@ namespace Manager.Core.ViewModels
                 string executableName;
                 if (AutoUpdaterUtils.IsInstalledWithSquirrel(PackageId, out executableName))
                 {
-                    Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Render, new Action(() => AutoUpdaterUtils.AutoUpdate(PackageId, DefaultDirectory, UpdateUrl)));
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Render, new Action(() => AutoUpdaterUtils.AutoUpdate(PackageId, DefaultDirectory, UpdateUrl)));
                 }
 
                 var listApp = listSoft.Select(soft => new SoftwareViewModel(soft)).ToList();
